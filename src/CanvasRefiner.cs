@@ -12,13 +12,14 @@ public class CanvasRefiner : MonoBehaviour
     {
         tr = GetComponent<RectTransform>();
         OnScreenSizeChanged();
-        // The handler is added again on each call to Start or level load and is never removed.
+        UICamera.instance.onScreenSizeChanged -= OnScreenSizeChanged;
         UICamera.instance.onScreenSizeChanged += OnScreenSizeChanged;
     }
     void OnLevelWasLoaded(int level)
     {
         tr = GetComponent<RectTransform>();
         OnScreenSizeChanged();
+        UICamera.instance.onScreenSizeChanged -= OnScreenSizeChanged;
         UICamera.instance.onScreenSizeChanged += OnScreenSizeChanged;
     }
 
