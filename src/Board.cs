@@ -77,8 +77,7 @@ public class Board : MonoBehaviour
 
     public static Vector2 GetXYInBoard(Vector2 pos)
     {
-        Vector2 point;
-        point = new Vector2();
+        Vector2 point = new Vector2();
 
         // Adding half a tile before truncating rounds to the nearest column. For example, with a
         // tile size of 1, x = -3.2 gives t = 0.8, which is column 0. Negative t is mapped to -1 so
@@ -194,8 +193,7 @@ public class Board : MonoBehaviour
     {
         foreach (var item in m_ListTile)
         {
-            Vector2 point;
-            point = GetXYInBoard(item.transform.position);
+            Vector2 point = GetXYInBoard(item.transform.position);
             m_BoardTempInt[(int)point.x, (int)point.y] = -1;
         }
 
@@ -235,8 +233,7 @@ public class Board : MonoBehaviour
             }
         }
 
-        Vector2Int vPoint;
-        vPoint = new Vector2Int();
+        Vector2Int vPoint = new Vector2Int();
         // vPoint ends up as the origin of the last cleared line, and the score text is shown
         // there.
         foreach (var item in m_ListRowAndColFix)
@@ -303,8 +300,7 @@ public class Board : MonoBehaviour
     Vector2Int GetRightPointMaxInRowCol(Vector2Int v2)
     {
         int max = -1;
-        Vector2Int vPointMax;
-        vPointMax = new Vector2Int();
+        Vector2Int vPointMax = new Vector2Int();
 
         if (v2.y >= 0)
         {
